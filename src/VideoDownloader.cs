@@ -106,6 +106,7 @@ public class VideoDownloader : MonoBehaviour {
     downloadSpin.enabled = false;
     downloadButton.texture = playTexture;
     downloadStatusText = "PLAY";
+    delete.SetActive(true);
   }
 
   public void callDownload () {
