@@ -18,6 +18,7 @@ public class extractName : MonoBehaviour {
     mediaCtrl.Load(str);
     cardBoard.VRModeEnabled = nameContainer.isCardboard;
 
+    mediaCtrl.OnReady += OnReady;
     mediaCtrl.OnEnd += goBack;
 	}
 

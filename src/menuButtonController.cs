@@ -87,8 +87,8 @@ public class menuButtonController : MonoBehaviour {
 	// Use this for initialization
 void Start () {
 
-        // The menu list stays hidden here; closeStartUp is the shown place that turns it on.
-        menuList.SetActive(false);
+        // The menu list shows at once when the tutorial was dismissed before; else closeStartUp turns it on.
+        menuList.SetActive(PlayerPrefs.HasKey("isFirstStartUp"));
 
 		targetColor = new Vector4 (topImage.color.r,topImage.color.g,topImage.color.b,0f);
 			
@@ -113,6 +113,8 @@ void Start () {
 		if (nameContainer.pageNum != -1) {
 			openPageNumber (nameContainer.pageNum);
 		}
+
+		StartCoroutine (getVideoList ("https://storyportal.example/api/videos?page=" + page));
 
 
 
