@@ -171,7 +171,7 @@ public static class Program {
 		throw new ArgumentException ("no button for " + words [1]);
 	}
 
-	public static string show () {
+	static string show () {
 		var s = new StringBuilder ("scene " + Engine.scene + ", " + Screen.orientation + "\n");
 		foreach (GameObject g in Engine.objects.Where (o => o.transform.parent == null)) tree (g, "", s);
 		return s.ToString ();
