@@ -112,18 +112,20 @@ namespace UnityEngine {
 		public void StartCoroutine (IEnumerator routine) { Engine.start (this, routine, null); }
 
 		public void StartCoroutine (string methodName) {
-			var m = GetType ().GetMethod (methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			Engine.start (this, (IEnumerator)m.Invoke (this, null), methodName);
+			Engine.start (this, (IEnumerator)method (methodName).Invoke (this, null), methodName);
 		}
 
 		public void StopCoroutine (string methodName) {
 			foreach (Engine.Routine r in Engine.routines.Where (r => r.owner == this && r.name == methodName)) r.done = true;
 		}
 
-		internal void call (string method) {
-			MethodInfo m = GetType ().GetMethod (method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+		MethodInfo method (string name) {
+			return GetType ().GetMethod (name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+		}
+
+		internal void call (string name) {
 			try {
-				m?.Invoke (this, null);
+				method (name)?.Invoke (this, null);
 			} catch (TargetInvocationException e) {
 				Debug.Log (e.InnerException);
 			}

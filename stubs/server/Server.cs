@@ -42,6 +42,7 @@ public static class Server {
 		HttpListenerRequest request = context.Request;
 		HttpListenerResponse response = context.Response;
 		string path = request.Url.AbsolutePath;
+		string file = Path.Combine (data, path.TrimStart ('/'));
 		string kind = path.StartsWith ("/api/") ? path.Substring (5) : null;
 		try {
 			if (request.HttpMethod == "POST" && forms.Contains (kind)) {
@@ -59,12 +60,12 @@ public static class Server {
 					last_page = lastPage,
 					next_page_url = page < lastPage ? request.Url.GetLeftPart (UriPartial.Authority) + "/api/videos?page=" + (page + 1) : null
 				}));
-			} else if (request.HttpMethod == "GET" && File.Exists (Path.Combine (data, path.TrimStart ('/')))) {
-				byte[] file = File.ReadAllBytes (Path.Combine (data, path.TrimStart ('/')));
-				response.ContentLength64 = file.Length;
+			} else if (request.HttpMethod == "GET" && File.Exists (file)) {
+				byte[] bytes = File.ReadAllBytes (file);
+				response.ContentLength64 = bytes.Length;
 				int chunk = Math.Max (1, bytesPerSecond / 10);
-				for (int i = 0; i < file.Length; i += chunk) {
-					response.OutputStream.Write (file, i, Math.Min (chunk, file.Length - i));
+				for (int i = 0; i < bytes.Length; i += chunk) {
+					response.OutputStream.Write (bytes, i, Math.Min (chunk, bytes.Length - i));
 					Thread.Sleep (100);
 				}
 			} else {
