@@ -114,7 +114,7 @@ public class VideoDownloader : MonoBehaviour {
       StartCoroutine("downloadVideo");
       connectText.SetActive(false);
     }
-    else if(Application.internetReachability == NetworkReachability.NotReachable) {
+    else if(!downloaded && downloadStatusText != "CANCEL") {
       connectText.SetActive(true);
     }
     else if(downloaded) {

@@ -517,6 +517,8 @@ void Start () {
         string address = g.transform.GetChild(12).GetComponent<InputField>().text;
         string zipcode = g.transform.GetChild(14).GetComponent<InputField>().text;
 
+        g.transform.GetChild(2).GetComponent<Text>().enabled = false;
+
         StartCoroutine(submitSupport(name, lastName, country, city, address, zipcode));
     }
 

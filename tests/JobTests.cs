@@ -151,6 +151,13 @@ public class JobTests : IDisposable {
 		Assert.True (find ("connectText").activeSelf);
 		Assert.Equal ("DOWNLOAD", button);
 		Assert.False (File.Exists (video (0)));
+
+		act ("online", "tap callDownload", "offline", "tap callDownload", "wait 1");
+		Assert.False (find ("connectText").activeSelf);
+		Assert.Equal ("DOWNLOAD", button);
+		Assert.False (File.Exists (video (0)));
+		act ("tap openVideo 1", "tap callDownload");
+		Assert.Equal ("misc", Engine.scene);
 	}
 
 	void play (string choice) {
