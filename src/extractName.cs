@@ -4,7 +4,7 @@ public class extractName : MonoBehaviour {
 
 	public MediaPlayerCtrl mediaCtrl;
 	private bool played;
-	private string str;
+	private string fileUrl;
 	private bool hasStarted;
 	private float time;
     public Cardboard cardBoard;
@@ -13,9 +13,9 @@ public class extractName : MonoBehaviour {
 
     Cardboard.SDK.OnBackButton += SDK_OnBackButton;
 
-    str = "file://" + nameContainer.videoName;
-    Debug.Log("THIS WHERE THE VIDEO IS" + str);
-    mediaCtrl.Load(str);
+    fileUrl = "file://" + nameContainer.videoName;
+    Debug.Log("THIS WHERE THE VIDEO IS" + fileUrl);
+    mediaCtrl.Load(fileUrl);
     cardBoard.VRModeEnabled = nameContainer.isCardboard;
 
     mediaCtrl.OnReady += OnReady;
