@@ -527,7 +527,7 @@ void Start () {
     /// Returns 1 for a leftward drag of more than 300 pixels, -1 for a rightward one and 0
     /// otherwise. Example: a press at x=800 released at x=400 gives 400, so the result is 1.
     /// </summary>
-    int getScrollDirection(float lastPose, float mousePos)
+    int getScrollDirection(float lastPos, float mousePos)
 	{
 		if (lastPos - mousePos > 300) {
 			return 1;
