@@ -456,8 +456,6 @@ void Start () {
         string contact;
         string story;
 
-        submitJSON submitJSON = new submitJSON();
-
         if (g.transform.GetChild(4).GetComponent<InputField>().text == string.Empty || g.transform.GetChild(6).GetComponent<InputField>().text == string.Empty || g.transform.GetChild(8).GetComponent<InputField>().text == string.Empty || g.transform.GetChild(10).GetComponent<InputField>().text == string.Empty)
         {
             g.transform.GetChild(2).GetComponent<Text>().enabled = true;
@@ -478,8 +476,6 @@ void Start () {
 
     public void sendContact(GameObject g)
     {
-        submitJSON submitJSON = new submitJSON();
-
         if (g.transform.GetChild(4).GetComponent<InputField>().text == string.Empty || g.transform.GetChild(6).GetComponent<InputField>().text == string.Empty || g.transform.GetChild(8).GetComponent<InputField>().text == string.Empty || g.transform.GetChild(10).GetComponent<InputField>().text == string.Empty)
         {
             g.transform.GetChild(2).GetComponent<Text>().enabled = true;
@@ -502,8 +498,6 @@ void Start () {
     /// </summary>
     public void sendSupport (GameObject g)
     {
-        submitJSON submitJSON = new submitJSON();
-
         if (g.transform.GetChild(4).GetComponent<InputField>().text == string.Empty || g.transform.GetChild(6).GetComponent<InputField>().text == string.Empty || g.transform.GetChild(8).GetComponent<InputField>().text == string.Empty || g.transform.GetChild(10).GetComponent<InputField>().text == string.Empty || g.transform.GetChild(12).GetComponent<InputField>().text == string.Empty || g.transform.GetChild(14).GetComponent<InputField>().text == string.Empty)
         {
             g.transform.GetChild(2).GetComponent<Text>().enabled = true;
